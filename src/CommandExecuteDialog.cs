@@ -51,7 +51,6 @@ namespace Sentence
             var folderDialog = new FolderBrowserDialog
             {
                 Description = "Startordner auswählen",
-                UseDescriptionForTitle = true
             };
 
             if (folderDialog.ShowDialog() == DialogResult.OK)
