@@ -126,7 +126,7 @@ namespace Sentence
             argumentsGroupBox.Location = new System.Drawing.Point(12, 77);
             argumentsGroupBox.Name = "argumentsGroupBox";
             argumentsGroupBox.Size = new System.Drawing.Size(368, 59);
-            argumentsGroupBox.TabIndex = 2;
+            argumentsGroupBox.TabIndex = 1;
             argumentsGroupBox.TabStop = false;
             argumentsGroupBox.Text = "A&rgumente";
             // 
