@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
+using System.Diagnostics;
 
 namespace Sentence
 {
@@ -61,6 +62,24 @@ namespace Sentence
 
         private void runButton_Click(object sender, EventArgs e)
         {
+            var startInfo = new ProcessStartInfo
+            {
+                FileName = filePathTextBox.Text,
+                Arguments = argumentsTextBox.Text,
+                WorkingDirectory = workingDirTextBox.Text,
+                CreateNoWindow = createNoWindowCheckBox.Checked,
+                UseShellExecute = false
+            };
+
+            try
+            {
+                Process.Start(startInfo);
+                DialogResult = DialogResult.OK;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         protected override void Dispose(bool disposing)

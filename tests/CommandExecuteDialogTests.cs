@@ -63,6 +63,54 @@ namespace Sentence.Tests
             }
         }
 
+        [Fact]
+        public void RunStartsCommandInWorkingFolderAndClosesWithOk()
+        {
+            string folder = NewFolder();
+            using (var dialog = new CommandExecuteDialog())
+            {
+                DialogResult result = ShowAndDo(dialog, () =>
+                {
+                    Find<TextBox>(dialog, "filePathTextBox").Text = "/bin/sh";
+                    Find<TextBox>(dialog, "argumentsTextBox").Text = "-c \"pwd > out.txt\"";
+                    Find<TextBox>(dialog, "workingDirTextBox").Text = folder;
+                    Find<Button>(dialog, "runButton").PerformClick();
+                });
+                Assert.Equal(DialogResult.OK, result);
+            }
+            string output = Path.Combine(folder, "out.txt");
+            for (int wait = 0; wait < 100 && (!File.Exists(output) || new FileInfo(output).Length == 0); wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal(folder, File.ReadAllText(output).Trim());
+        }
+
+        [Fact]
+        public void RunOfMissingFileShowsMessageAndStaysOpen()
+        {
+            string caption = null;
+            bool stillOpen = false;
+            using (var dialog = new CommandExecuteDialog())
+            {
+                ShowAndDo(dialog, () =>
+                {
+                    Find<TextBox>(dialog, "filePathTextBox").Text = Path.Combine(NewFolder(), "missing.exe");
+                    using (AnswerWhenOpen(form =>
+                    {
+                        caption = form.Text;
+                        Click(form, "OK");
+                    }))
+                    {
+                        Find<Button>(dialog, "runButton").PerformClick();
+                    }
+                    stillOpen = dialog.Visible && dialog.DialogResult == DialogResult.None;
+                });
+                Assert.Equal(dialog.Text, caption);
+                Assert.True(stillOpen);
+            }
+        }
+
         private static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -80,8 +128,8 @@ namespace Sentence.Tests
             form.Controls.OfType<Button>().First(button => button.Text == text).PerformClick();
         }
 
-        // Shows the dialog, does the action once it is up, closes it if the action left it open and
-        // returns what ShowDialog returned. An exception in a form's event would end Mono's process,
+        // Shows the dialog, does the action once it is up, closes it with Abort if the action left it
+        // open and returns what ShowDialog returned. An exception in a form's event would end Mono's process,
         // so it is thrown here instead.
         private static DialogResult ShowAndDo(CommandExecuteDialog dialog, Action action)
         {
@@ -98,7 +146,7 @@ namespace Sentence.Tests
                 }
                 if (dialog.DialogResult == DialogResult.None)
                 {
-                    dialog.Close();
+                    dialog.DialogResult = DialogResult.Abort;
                 }
             };
             DialogResult result = dialog.ShowDialog();
