@@ -129,8 +129,8 @@ namespace Sentence.Tests
         }
 
         // Shows the dialog, does the action once it is up, closes it with Abort if the action left it
-        // open and returns what ShowDialog returned. An exception in a form's event would end Mono's process,
-        // so it is thrown here instead.
+        // open and returns what ShowDialog returned. An exception in a form's event would end Mono's
+        // process, so it is thrown here instead.
         private static DialogResult ShowAndDo(CommandExecuteDialog dialog, Action action)
         {
             Exception error = null;
