@@ -84,8 +84,7 @@ namespace Sentence
 
         protected override void Dispose(bool disposing)
         {
-            // components is never assigned in the shown code, so the null check is what keeps this
-            // from throwing.
+            // components is never assigned, so the null check is what keeps this from throwing.
             if (disposing && components != null)
             {
                 components.Dispose();
